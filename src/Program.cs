@@ -19,7 +19,13 @@ namespace CISetupConfig
                 {
                     foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
                     {
-                        File.Delete(file);
+                        try
+                        {
+                            File.Delete(file);
+                        }
+                        catch
+                        {
+                        }
                     }
                     DeletePath(dir);
                 }
